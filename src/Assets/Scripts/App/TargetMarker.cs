@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TargetMarker : MonoBehaviour
+{
+    void Start ()
+    {
+	
+	}
+	
+	void Update ()
+    {
+	
+	}
+}

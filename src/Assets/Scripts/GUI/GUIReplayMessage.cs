@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GUIReplayMessage : GUIBase
+{
+	public void btOkClick()
+	{
+		hide();
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MovementController : MonoBehaviour
+{
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TargetCollider : MonoBehaviour
+{
+	public bool isHostage;
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ShootSimulator : UsingWeaponPart
+{
+    public override void OnClick ()
+    {
+        WeaponBase.Instance.StartShoot ();
+        base.OnClick ();
+    }
+
+    public override void OnReset()
+    {
+        WeaponBase.Instance.StopShoot();
+        base.OnReset();
+    }
+
+}
