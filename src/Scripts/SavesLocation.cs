@@ -8,8 +8,8 @@ public class SavesLocation
 		this.locationIndex = locationIndex;
 	}
 	
-	private static int[] levelsScores = new int[Saves.LEVELS_IN_LOCATION];
-	public static float[] levelsTime = new float[Saves.LEVELS_IN_LOCATION];
+	private int[] levelsScores = new int[Saves.LEVELS_IN_LOCATION];
+	public float[] levelsTime = new float[Saves.LEVELS_IN_LOCATION];
 	
 	public int CurrentLevelScore
 	{
@@ -39,14 +39,14 @@ public class SavesLocation
 	{
 		string _keyPrefix = "Location" + locationIndex;
 		Saves.SaveIntArray(_keyPrefix, ref levelsScores);
-		Saves.SaveFloatArray(_keyPrefix, ref levelsTime);
+		Saves.SaveFloatArray(_keyPrefix + "Time", ref levelsTime);
 	}
 	
 	public void Load()
 	{
 		string _keyPrefix = "Location" + locationIndex;
 		Saves.LoadIntArray(_keyPrefix, ref levelsScores);
-		Saves.LoadFloatArray(_keyPrefix, ref levelsTime);
+		Saves.LoadFloatArray(_keyPrefix + "Time", ref levelsTime);
 	}
 	
 	public bool IsCanSubmitLocationTime()

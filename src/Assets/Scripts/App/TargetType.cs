@@ -1,0 +1,7 @@
+public enum TargetType
+{
+    TYPE1,
+    TYPE2,
+    TYPE3,
+    HOSTAEGE
+}

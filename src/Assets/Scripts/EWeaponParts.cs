@@ -1,0 +1,6 @@
+public enum EWeaponParts
+{
+    SILENCER,
+    LASER,
+    BUTT
+}

@@ -1,0 +1,9 @@
+public enum GameState
+{
+	PREPARE_GAME,
+	GAME,
+	PAUSE,
+	LEVEL_COMPLETE,
+	GAME_RESULT,
+	CHOOSE_TARGET
+}

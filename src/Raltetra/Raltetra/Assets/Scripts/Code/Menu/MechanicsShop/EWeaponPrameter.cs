@@ -1,0 +1,7 @@
+public enum EWeaponPrameter
+{
+    DAMAGE,
+    ACCURACY,
+    AMMO,
+    FIRE_RATE
+}

@@ -1,0 +1,8 @@
+public enum EWindowType
+{
+    MAIN_MENU,
+    OPTIONS,
+    SHOP,
+    SIMULATION,
+    SELECT_LOCATION
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WindowBase : MonoBehaviour
+{
+    public virtual void OnShow()
+    {
+        gameObject.SetActive(true);
+    }
+}

@@ -1,0 +1,6 @@
+public enum EMoveStateEvent
+{
+    NONE,
+    ON_POSITIVE,
+    ON_NEGATIVE
+}

@@ -1,0 +1,9 @@
+public enum WeaponType
+{
+	PISTOL,
+	UZI,
+	RIFLE,
+	SHOTGUN,
+	MACHINEGUN,
+	REVOLVER
+}
