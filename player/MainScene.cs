@@ -24,7 +24,9 @@ public static class MainScene
         rotation.Distance = 0.6f;
         rotation.RotationSpeed = 0.5f;
         rotation.RotationSmooth = 10;
+        rotation.WeaponRotation = new Vector3(0, -90, 0);
         Transform weaponPoint = Make.Obj("WeaponPoint").transform;
+        Make.Box(Make.Obj("Backdrop", null, 0, 0, 1.5f), new Vector3(10, 10, 0.1f));
 
         MoneyBar bar = Make.Add<MoneyBar>("MoneyBar", ui, 0, 320);
         bar.MoneyText = Make.Label("Money", bar.transform, "", 500, 0);

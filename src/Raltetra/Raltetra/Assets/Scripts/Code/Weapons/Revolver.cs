@@ -8,7 +8,7 @@ public class Revolver : WeaponBase
     public float     DropForce = 10;
     public override int GetAmmo ()
     {
-        return Clip.CreatedBullets.Count - ActiveBullet + (Clip.ActiveBullet != null ? 1 : 0); 
+        return Clip.CreatedBullets.Count - ActiveBullet; 
     }
 
     public void DropBullets()
@@ -83,7 +83,7 @@ public class Revolver : WeaponBase
     public override void GateMoveEnd()
     {
         Debug.Log("Revolver Gate Move End");
-        if (ActiveBullet < Clip.CreatedBullets.Count + (Clip.ActiveBullet != null ? 1 : 0))
+        if (ActiveBullet < Clip.CreatedBullets.Count)
         {
             PlaySound("Gate");
             animation.Play("EndShoot");
