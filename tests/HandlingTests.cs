@@ -1,8 +1,80 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class HandlingTests
 {
+    // handling actions on Gun_01 in the simulation window (1280x720): press at the first point, move through the others, let go
+    public static readonly string[] Slide = Handle(671, 391, 640, 391, 610, 391);
+    public static readonly string[] Trigger = Handle(609, 339);
+    public static readonly string[] Magazine = Handle(640, 298, 640, 260, 640, 230);
+
+    static string[] Handle(params int[] xy)
+    {
+        List<string> lines = new List<string> { "mouse " + xy[0] + " " + xy[1], "press UI Root/Simulation/Background" };
+        for (int i = 2; i < xy.Length; i += 2) lines.Add("mouse " + xy[i] + " " + xy[i + 1]);
+        lines.Add("release UI Root/Simulation/Background");
+        return lines.ToArray();
+    }
+
+    static Session Gun01(out WeaponBase gun)
+    {
+        Session game = new Session();
+        game.Run("click UI Root/MainMenu/Simulation", "wait 1");
+        gun = WeaponBase.Instance;
+        return game;
+    }
+
+    [Fact]
+    public void TheSlideChambersTheTriggerShootsAndTheMagazineReloads()
+    {
+        WeaponBase gun;
+        Session game = Gun01(out gun);
+        int shots = 0;
+        gun.OnShoot = () => shots++;
+        Assert.True(gun.Clip.ActiveBullet == null);
+
+        game.Run(Slide);
+        game.Run("wait 1");
+        Assert.True(gun.Clip.ActiveBullet != null);
+        Assert.Equal(gun.MaxAmmo, gun.GetAmmo());
+
+        game.Run(Trigger);
+        game.Run("wait 1");
+        Assert.Equal(1, shots);
+        Assert.Equal(gun.MaxAmmo - 1, gun.GetAmmo());
+
+        game.Run(Magazine);
+        game.Run("wait 1");
+        Assert.Equal(gun.MaxAmmo, gun.Clip.CreatedBullets.Count);
+        Assert.True(gun.Clip.ActiveBullet != null);
+    }
+
+    [Fact]
+    public void ShotEmptyTheSlideStaysBackAndAReloadFillsToMaxAmmo()
+    {
+        WeaponBase gun;
+        Session game = Gun01(out gun);
+        game.Run(Slide);
+        for (int i = 0; i < gun.MaxAmmo; i++)
+        {
+            game.Run(Trigger);
+            game.Run("wait 1");
+        }
+        Assert.Equal(0, gun.GetAmmo());
+        Assert.True(gun.IsGateBroked);
+
+        game.Run(Magazine);
+        game.Run("wait 1");
+        Assert.Equal(gun.MaxAmmo, gun.GetAmmo());
+        Assert.True(gun.IsGateBroked);
+
+        game.Run(Slide);
+        game.Run("wait 1");
+        Assert.False(gun.IsGateBroked);
+        Assert.True(gun.Clip.ActiveBullet != null);
+    }
+
     [Fact]
     public void RevolverCountsEachRoundOnceAndFiresNoMoreThanItHolds()
     {

@@ -32,6 +32,6 @@ public class Session
     public Session Restart()
     {
         Engine.Quit();
-        return new Session(Prefs, server == null ? null : Path.GetFileName(server));
+        return new Session(Prefs, server);
     }
 }

@@ -16,6 +16,7 @@ public class MoneyBar : MonoBehaviourSingleton<MoneyBar>
         }
 
 		MoneyChange(PlayerData.Money, 0);
+		RefreshMusicSound();
         
         if(PlayerData.IsPlayMusic)
         {
