@@ -1,5 +1,4 @@
 // Stand-in for NGUI's UITweener (NGUI): the base of the tweens, running over game time while enabled.
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -16,18 +15,11 @@ public abstract class UITweener : MonoBehaviour
     public float duration = 1f;
     public GameObject eventReceiver;
     public string callWhenFinished;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     [SerializeField] private float mFactor = 0f;
     private float mDirection = 1f;
     private bool mStarted;
     private float mStartTime;
-
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
 
     private float amountPerDelta
     {
@@ -72,7 +64,6 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor);
             enabled = false;
-            EventDelegate.Execute(onFinished);
             if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
             {
                 eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);

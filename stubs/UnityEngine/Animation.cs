@@ -88,31 +88,11 @@ namespace UnityEngine
             }
         }
 
-        public void Stop(string name)
-        {
-            AnimationState state = this[name];
-            if (state != null)
-            {
-                Stop(state);
-            }
-        }
-
         private static void Stop(AnimationState state)
         {
             state.playing = false;
             state.time = 0f;
             state.version++;
-        }
-
-        public bool isPlaying
-        {
-            get { return states.Exists(s => s.playing); }
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState state = this[name];
-            return state != null && state.playing;
         }
 
         // One frame: the playing clips move on by dt * speed; events crossed fire; a clip that reaches its end stops.

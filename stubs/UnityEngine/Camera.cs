@@ -7,14 +7,12 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; }
         public float nearClipPlane { get; set; }
-        public float farClipPlane { get; set; }
 
         public Camera()
         {
             fieldOfView = 60f;
             orthographicSize = 5f;
             nearClipPlane = 0.3f;
-            farClipPlane = 1000f;
         }
 
         public float aspect

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour (Unity engine): parts of a GameObject, scripts with coroutines, Invoke and messages.
-using System;
 using System.Collections;
 using System.Reflection;
 
@@ -20,22 +19,6 @@ namespace UnityEngine
             get { return go.transform; }
         }
 
-        public string tag
-        {
-            get { return go.tag; }
-            set { go.tag = value; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return go.tag == tag;
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
-        }
-
         public T GetComponent<T>() where T : Component
         {
             return go.GetComponent<T>();
@@ -46,21 +29,6 @@ namespace UnityEngine
             return go.GetComponents<T>();
         }
 
-        public T GetComponentInChildren<T>() where T : Component
-        {
-            return go.GetComponentInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
-        {
-            return go.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            go.SendMessage(methodName, value, options);
-        }
-
         public Animation animation
         {
             get { return go.animation; }
@@ -69,26 +37,6 @@ namespace UnityEngine
         public AudioSource audio
         {
             get { return go.audio; }
-        }
-
-        public Camera camera
-        {
-            get { return go.camera; }
-        }
-
-        public Collider collider
-        {
-            get { return go.collider; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return go.rigidbody; }
-        }
-
-        public Light light
-        {
-            get { return go.light; }
         }
 
         // What a built-in component does once Instantiate has copied its fields from the original.
@@ -129,11 +77,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, time);
-        }
-
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            return Engine.StartCoroutine(this, routine, null);
         }
 
         public Coroutine StartCoroutine(string methodName, object value = null)

@@ -70,11 +70,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         internal Component Attach(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -138,12 +133,6 @@ namespace UnityEngine
                 }
             }
             return found.ToArray();
-        }
-
-        public T GetComponentInChildren<T>() where T : Component
-        {
-            T[] all = GetComponentsInChildren<T>(false);
-            return all.Length > 0 ? all[0] : null;
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
@@ -245,11 +234,6 @@ namespace UnityEngine
         public Rigidbody rigidbody
         {
             get { return GetComponent<Rigidbody>(); }
-        }
-
-        public Light light
-        {
-            get { return GetComponent<Light>(); }
         }
     }
 }

@@ -29,10 +29,7 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
-        IPhonePlayer = 8,
         Android = 11
     }
 
@@ -93,19 +90,15 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; internal set; }
-        public Vector2 position { get; internal set; }
-        public Vector2 deltaPosition { get; internal set; }
-        public TouchPhase phase { get; internal set; }
+        public int fingerId { get; }
+        public Vector2 position { get; }
+        public Vector2 deltaPosition { get; }
+        public TouchPhase phase { get; }
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        Mouse0 = 323, Mouse1, Mouse2
+        Escape = 27, Space = 32, S = 115
     }
 
     // Input as the host sets it: edges (button down/up, key down) are seen during the next frame only.
@@ -122,11 +115,6 @@ namespace UnityEngine
             get { return mouse; }
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return held[button];
-        }
-
         public static bool GetMouseButtonDown(int button)
         {
             return pressed[button];
@@ -135,11 +123,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button)
         {
             return released[button];
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return keys.Contains(key);
         }
 
         public static bool GetKeyDown(KeyCode key)
@@ -288,11 +271,6 @@ namespace UnityEngine
             return Values.ContainsKey(key);
         }
 
-        public static void DeleteAll()
-        {
-            Values.Clear();
-        }
-
         public static void Save()
         {
             if (path == null)
@@ -322,11 +300,6 @@ namespace UnityEngine
     // Assets registered by the host under their Resources path.
     public static class Resources
     {
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             foreach (KeyValuePair<string, Object> r in Engine.resources)
@@ -416,11 +389,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
     {
     }
 

@@ -16,11 +16,6 @@ namespace UnityEngine
             }
         }
 
-        public static float value
-        {
-            get { return (float)_random.NextDouble(); }
-        }
-
         public static float Range(float min, float max)
         {
             return min + (max - min) * (float)_random.NextDouble();
