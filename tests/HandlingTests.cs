@@ -95,4 +95,18 @@ public class HandlingTests
         Assert.Equal(revolver.MaxAmmo, shots);
         Assert.Equal(0, revolver.GetAmmo());
     }
+
+    [Fact]
+    public void TheLaserPointLandsWhereTheTurnedGunAims()
+    {
+        Session game = new Session();
+        PlayerPrefs.SetInt("WeaponPart_Gun_01_LASER_Bought", 1);
+        PlayerPrefs.SetInt("WeaponPart_Gun_01_LASER_Used", 1);
+        game.Run("click UI Root/MainMenu/Simulation", "wait 1");
+        GameObject.Find("WeaponPoint").transform.rotation = Quaternion.Euler(0, -30, 0);
+        game.Run("wait 0.1");
+        LazerController laser = Object.FindObjectsOfType<LazerController>()[0];
+        Assert.True(laser.LazerPoint.activeSelf);
+        Assert.True(Vector3.Dot(laser.transform.forward, (laser.LazerPoint.transform.position - laser.transform.position).normalized) > 0.999f);
+    }
 }

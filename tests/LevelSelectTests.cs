@@ -11,7 +11,7 @@ public class LevelSelectTests
     }
 
     [Fact]
-    public void OnlyLevelOneIsOpenAtFirstAndStarsOnLevelTenOpenTheSecondLocation()
+    public void OnlyLevelOneIsOpenAtFirstAndTheLastLevelOpensTheSecondLocation()
     {
         Session game = new Session();
         string screen = game.Run("click UI Root/MainMenu/Play", "click " + Levels + "btLevel_3", "click UI Root/SelectLocation/Locations/btLocation2", "screen");
@@ -24,10 +24,15 @@ public class LevelSelectTests
 
         SavePistolStars(10);
         game = game.Restart();
-        screen = game.Run("click UI Root/MainMenu/Play", "screen");
+        screen = game.Run("click UI Root/MainMenu/Play", "click UI Root/SelectLocation/Locations/btLocation2", "screen");
         Assert.DoesNotContain(Levels + "btLevel_11/Locked", screen);
         Assert.Contains(Levels + "btLevel_12/Locked", screen);
         Assert.Contains("sprite " + Levels + "btLevel_10/Star3: star_fiiled", screen);
+        Assert.Contains("label UI Root/SelectLocation/LockedPanel/Text: Location is locked", screen);
+
+        SavePistolStars(21);
+        game = game.Restart();
+        Assert.Contains("sprite " + Levels + "btLevel_21: location_slot_selected", game.Run("click UI Root/MainMenu/Play", "screen"));
         screen = game.Run("click UI Root/SelectLocation/Locations/btLocation2", "screen");
         Assert.Contains("label UI Root/SelectLocation/LocationName: Factory Big", screen);
         Assert.DoesNotContain("LockedPanel", screen);

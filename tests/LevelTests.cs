@@ -125,4 +125,33 @@ public class LevelTests
         Assert.Contains("Hostage Killed: 3\r", info);
         Assert.Equal(GameState.LEVEL_COMPLETE, GameLogic.gameState);
     }
+
+    [Fact]
+    public void AHostageShotAfterItsZombieDiedBringsOnlyTheNextTarget()
+    {
+        Session game = new Session();
+        Saves.CurrentLevelIndex = 4;
+        game.Run("load LocationFactorySmall2", "wait 4");
+        Ray ray = new Ray(Vector3.zero, Vector3.up);
+        int hostages = 0;
+        for (int i = 0; i < 900 && hostages < 3; i++)
+        {
+            TargetController[] shown = Shown();
+            if (shown.Length == 1 && shown[0].isWithHostage)
+            {
+                shown[0].hit(1000, ray, false);
+                shown[0].hit(0, ray, true);
+                game.Run("wait 1.5");
+                Assert.True(Shown().Length <= 1);
+                hostages++;
+            }
+            game.Run("wait 0.1");
+        }
+        Assert.Equal(3, hostages);
+    }
+
+    static TargetController[] Shown()
+    {
+        return Object.FindObjectsOfType<TargetController>().Where(t => t.gameObject.activeInHierarchy && t.IsAlive).ToArray();
+    }
 }

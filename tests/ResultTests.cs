@@ -29,12 +29,13 @@ public class ResultTests
         Assert.Equal(time, Saves.CurrentLocationSaves.CurrentLevelTime);
     }
 
-    // level 5 with ten targets shown: the counters as the shots of a played level leave them, then the result
+    // level 5 with ten targets shown and a best time of 30 s: the counters as the shots of a played level leave them, then the result
     static GUIGameResult Result(int kills, int shots, int hits, int hostages)
     {
         Session game = new Session();
         game.Run("click UI Root/MainMenu/Play");
         Saves.CurrentLevelIndex = 4;
+        Saves.CurrentLocationSaves.CurrentLevelTime = 30;
         game.Run("load LocationFactorySmall2");
         GameLogic logic = GameLogic.Instance;
         TargetController zombie = null;
@@ -70,6 +71,9 @@ public class ResultTests
         Assert.Equal("FAILED", result.labelScore.text);
         Assert.Equal("25", result.labelMoney.text);
         Assert.False(result.star1.gameObject.activeSelf);
+        Assert.False(result.newRecordContainer.gameObject.activeSelf);
+        Assert.Equal(0, Saves.CurrentLocationSaves.CurrentLevelScore);
+        Assert.Equal(30f, Saves.CurrentLocationSaves.CurrentLevelTime);
         Assert.True(Result(10, 10, 10, 3).containerFiled.activeSelf);
     }
 

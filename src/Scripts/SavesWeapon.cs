@@ -23,7 +23,7 @@ public class SavesWeapon
 		}
 
 		int[] _stars = levelsStars[locationIndex - 1];
-		int _count = 10;
+		int _count = _stars.Length;
 		int _locationStars = _stars[_count - 1];
 		
 		return _locationStars > 0;

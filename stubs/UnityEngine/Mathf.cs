@@ -15,6 +15,7 @@ namespace UnityEngine
         public static float Abs(float f) { return System.Math.Abs(f); }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static float Min(float a, float b) { return a < b ? a : b; }
+        public static int Min(int a, int b) { return a < b ? a : b; }
         public static int FloorToInt(float f) { return (int)System.Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)System.Math.Ceiling(f); }
         public static float Floor(float f) { return (float)System.Math.Floor(f); }

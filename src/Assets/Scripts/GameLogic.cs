@@ -379,7 +379,7 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 		
 		//Setting new record
 		int prevScore  = Saves.CurrentLocationSaves.CurrentLevelScore;
-		bool isNewRecord = prevScore < LevelScores;
+		bool isNewRecord = levelFailed && prevScore < LevelScores;
 		if(isNewRecord)
 		{
 			Saves.CurrentLocationSaves.CurrentLevelScore = LevelScores;
@@ -398,7 +398,7 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 
 		//Setting time
 		float prevTime = Saves.CurrentLocationSaves.CurrentLevelTime;
-		if(prevTime == 0 || prevTime > playedTime)
+		if(levelFailed && (prevTime == 0 || prevTime > playedTime))
 		{
 			Saves.CurrentLocationSaves.CurrentLevelTime = playedTime;
 		}

@@ -14,7 +14,7 @@ public class LazerController : MonoBehaviour
         }
         else
         {
-            UpdateLaser(Physics.Raycast(transform.position, transform.InverseTransformDirection(transform.forward), out HitPoint, 50f));
+            UpdateLaser(Physics.Raycast(transform.position, transform.forward, out HitPoint, 50f));
         }
 	}
 

@@ -139,8 +139,11 @@ public class TargetController : MonoBehaviour
                 isHostageKilled = true;
                 MonoBehaviourSingleton<GameLogic>.Instance.onHostageKilled();
                 MonoBehaviourSingleton<SoundManager>.Instance.play("Sudden death");
-                health = 0f;
-                hide(true, isHostage);
+                if (IsAlive)
+                {
+                    health = 0f;
+                    hide(true, isHostage);
+                }
             }
             return;
         }

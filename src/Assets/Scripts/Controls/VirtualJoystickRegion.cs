@@ -37,8 +37,7 @@ public class VirtualJoystickRegion : MonoBehaviour
         }
         else
         {
-            Touch touch = Input.GetTouch(UICamera.currentTouchID);
-            downFingerID = touch.fingerId;
+            downFingerID = UICamera.currentTouchID;
         }
         updateMove();
     }

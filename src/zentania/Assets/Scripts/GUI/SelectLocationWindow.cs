@@ -146,7 +146,7 @@ public class SelectLocationWindow : WindowBase {
 			levelButtons[i].setStarsCount(stars, isLocked);
 		}
 
-		return lastCompletedLevel;
+		return Mathf.Min (lastCompletedLevel, levelButtons.Length - 1);
 	}
 
 	public void btPlayClick(){
