@@ -88,7 +88,7 @@ public class LevelTests
         int together = 0;
         for (int i = 0; i < 80; i++)
         {
-            TargetController[] shown = Object.FindObjectsOfType<TargetController>().Where(t => t.gameObject.activeInHierarchy && t.IsAlive).ToArray();
+            TargetController[] shown = Shown();
             hostage |= shown.Any(t => t.targetType == TargetType.HOSTAEGE);
             withHostage |= shown.Any(t => t.isWithHostage && t.targetHostage.activeSelf);
             together = System.Math.Max(together, shown.Length);
