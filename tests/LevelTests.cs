@@ -75,7 +75,7 @@ public class LevelTests
         Assert.Equal(new[] { 1, 2, 2, 3 }, new[] { 9, 10, 19, 20 }.Select(n => RulesFor(n).getTargetTypeCount()));
         GameLogic level20 = RulesFor(20);
         Assert.Equal(new[] { 62.5f, 70f, 75f, 1f },
-            new[] { TargetType.TYPE1, TargetType.TYPE2, TargetType.TYPE3, TargetType.HOSTAEGE }.Select(level20.getTagretHealth));
+            new[] { TargetType.TYPE1, TargetType.TYPE2, TargetType.TYPE3, TargetType.HOSTAEGE }.Select(level20.getTargetHealth));
     }
 
     [Fact]

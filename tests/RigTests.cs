@@ -9,7 +9,7 @@ public class RigTests
         Session game = new Session();
         game.Run("load MWeaponRig", "wait 0.1");
         MWeaponBase weapon = MWeaponBase.Instance;
-        int ammo = Mathf.CeilToInt(weapon.AmmoValue.GetDamageForLevel());
+        int ammo = Mathf.CeilToInt(weapon.AmmoValue.GetValueForLevel());
         Assert.Equal(ammo, weapon.Clip.CreatedBullets.Count);
 
         game.Run("mouse 640 360", "press MEventController", "wait " + weapon.ShootTime * 3);

@@ -11,7 +11,7 @@ public class Saves
 	public static int CurrentLocationIndex = 0;
 	public static int CurrentLevelIndex = 12;
 	
-	private static SavesWeapon _curretSavesWeapon = null;
+	private static SavesWeapon _currentSavesWeapon = null;
 		
 	private static string currentWeaponName = null;
 	
@@ -24,42 +24,42 @@ public class Saves
 	
 	private static List<SavesLocation> savesLocations = new List<SavesLocation>();
 	
-	public static SavesWeapon curretSavesWeapon
+	public static SavesWeapon currentSavesWeapon
 	{
 		get
 		{	
 			string _newWeaponName = PlayerData.CurrentWeapon.ToLower();
-			if(_newWeaponName != currentWeaponName || _curretSavesWeapon == null)
+			if(_newWeaponName != currentWeaponName || _currentSavesWeapon == null)
 			{
 				currentWeaponName = _newWeaponName;
 				
 				if(currentWeaponName.IndexOf("shotgun") > -1)
 				{
-					_curretSavesWeapon = savesShotgun;
+					_currentSavesWeapon = savesShotgun;
 				}
 				else if(currentWeaponName.IndexOf("machinegun") > -1)
 				{
-					_curretSavesWeapon = savesMachinegun;
+					_currentSavesWeapon = savesMachinegun;
 				}
 				else if(currentWeaponName.IndexOf("rifle") > -1)
 				{
-					_curretSavesWeapon = savesRifle;
+					_currentSavesWeapon = savesRifle;
 				}
 				else if(currentWeaponName.IndexOf("uzi") > -1)
 				{
-					_curretSavesWeapon = savesUzi;
+					_currentSavesWeapon = savesUzi;
 				}
 				else if(currentWeaponName.IndexOf("revolver") > -1)
 				{
-					_curretSavesWeapon = savesRevolver;
+					_currentSavesWeapon = savesRevolver;
 				}
 				else
 				{
-					_curretSavesWeapon = savesPistol;
+					_currentSavesWeapon = savesPistol;
 				}
 			}
 			
-			return _curretSavesWeapon;
+			return _currentSavesWeapon;
 		}
 	}
 	
@@ -71,9 +71,9 @@ public class Saves
 		}
 	}
 	
-	public static SavesLocation GetSavesLocationByIndex(int levelIndex)
+	public static SavesLocation GetSavesLocationByIndex(int locationIndex)
 	{
-		return savesLocations[levelIndex];
+		return savesLocations[locationIndex];
 	}
 
 	public static void Save()

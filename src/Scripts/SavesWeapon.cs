@@ -12,7 +12,7 @@ public class SavesWeapon
 	{
 		this.weaponType = weaponType;
 		weaponPrefix = "weapon_" + weaponType + "_";
-		initializeDeafultValues();
+		initializeDefaultValues();
 	}
 
 	public bool isLocationOpen(int locationIndex)
@@ -39,7 +39,7 @@ public class SavesWeapon
 		levelsStars[locationIndex][levelIndex] = starsCount;
 	}
 
-	private void initializeDeafultValues()
+	private void initializeDefaultValues()
 	{
 		for(int i = 0; i < Saves.TOTAL_LOCATION; i++)
 		{

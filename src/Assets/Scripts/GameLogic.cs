@@ -100,7 +100,7 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 
 	public bool isShotGun()
 	{
-		return Saves.curretSavesWeapon.weaponType == WeaponType.SHOTGUN;
+		return Saves.currentSavesWeapon.weaponType == WeaponType.SHOTGUN;
 	}
 
 	//Statistic counters
@@ -198,7 +198,7 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 		return 1;
 	}
 
-	public float getTagretHealth(TargetType targetType)
+	public float getTargetHealth(TargetType targetType)
 	{
 		switch(targetType)
 		{
@@ -326,8 +326,8 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 
 		//Get result data
 
-		//Level failed
-		bool levelFailed = (float)enemyKilled / (float)enemyCount >= 0.7f && hostageKilled < 3;
+		//Level passed
+		bool levelPassed = (float)enemyKilled / (float)enemyCount >= 0.7f && hostageKilled < 3;
 
 		float accuracy = totalShots > 0 ? (float)targetHits / (float)totalShots : 0f;
 		int totalMoneyForLevel = Mathf.FloorToInt(
@@ -337,7 +337,7 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 				+ accuracyMoneyBonus * accuracy);
 
 		//Level failed
-		if(!levelFailed)
+		if(!levelPassed)
 		{
 			totalMoneyForLevel = Mathf.FloorToInt(totalMoneyForLevel*0.05f);
 		}
@@ -347,8 +347,8 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 		//Get Stars count
 		int starsCount = -1;
 
-		//Level failed
-		if(levelFailed)
+		//Level passed
+		if(levelPassed)
 		{
 			float threeStar = TotalEnemyScores * 1.35f * 0.5f;
 			float twoStar = TotalEnemyScores * 0.75f * 0.45f;
@@ -368,18 +368,18 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 
 		GUIGameResult guiResult = MonoBehaviourSingleton<GUIManager>.Instance.guiGameResult;
 
-        guiResult.containerFiled.SetActive(!levelFailed);
+        guiResult.containerFiled.SetActive(!levelPassed);
 
 		guiResult.labelAccuracy.text = Mathf.FloorToInt(accuracy*100).ToString() + "%";
-		guiResult.labelTime.text = levelFailed? MonoBehaviourSingleton<GUIManager>.Instance.guiGame.labelTime.text : "FAILED";
+		guiResult.labelTime.text = levelPassed? MonoBehaviourSingleton<GUIManager>.Instance.guiGame.labelTime.text : "FAILED";
 		guiResult.labelMoney.text = totalMoneyForLevel.ToString();
-		guiResult.labelScore.text = levelFailed? LevelScores.ToString() : "FAILED";
+		guiResult.labelScore.text = levelPassed? LevelScores.ToString() : "FAILED";
 		guiResult.labelTargets.text = enemyKilled + "/" + enemyCount;
 		guiResult.labelHeadshots.text = headShots.ToString();
 		
 		//Setting new record
 		int prevScore  = Saves.CurrentLocationSaves.CurrentLevelScore;
-		bool isNewRecord = levelFailed && prevScore < LevelScores;
+		bool isNewRecord = levelPassed && prevScore < LevelScores;
 		if(isNewRecord)
 		{
 			Saves.CurrentLocationSaves.CurrentLevelScore = LevelScores;
@@ -387,10 +387,10 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 
 		//Setting stars count
 		PlayerData.Money += totalMoneyForLevel;
-		int prevStarsCount = Saves.curretSavesWeapon.getStarsCount(Saves.CurrentLocationIndex, Saves.CurrentLevelIndex);
+		int prevStarsCount = Saves.currentSavesWeapon.getStarsCount(Saves.CurrentLocationIndex, Saves.CurrentLevelIndex);
 		if(prevStarsCount < starsCount)
 		{
-			Saves.curretSavesWeapon.setStarsCount(Saves.CurrentLocationIndex, Saves.CurrentLevelIndex, starsCount);
+			Saves.currentSavesWeapon.setStarsCount(Saves.CurrentLocationIndex, Saves.CurrentLevelIndex, starsCount);
 		}
 
 		//Setting Total Money Earned
@@ -398,7 +398,7 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 
 		//Setting time
 		float prevTime = Saves.CurrentLocationSaves.CurrentLevelTime;
-		if(levelFailed && (prevTime == 0 || prevTime > playedTime))
+		if(levelPassed && (prevTime == 0 || prevTime > playedTime))
 		{
 			Saves.CurrentLocationSaves.CurrentLevelTime = playedTime;
 		}
@@ -406,7 +406,7 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 
         guiResult.labelBestScore.text = isNewRecord ? LevelScores.ToString() : prevScore.ToString();
         guiResult.initializeGUI(starsCount, isNewRecord);
-        if (levelFailed) MonoBehaviourSingleton<SoundManager>.Instance.play("Winner");
+        if (levelPassed) MonoBehaviourSingleton<SoundManager>.Instance.play("Winner");
         else MonoBehaviourSingleton<SoundManager>.Instance.play("Looser");
 	}
 

@@ -47,10 +47,10 @@ public class MWeaponBase : MonoBehaviourSingleton<MWeaponBase>
 		AmmoValue.Load(name);
 		FireRate.Load(name);
 
-		ShootTime = 1.0f / FireRate.GetDamageForLevel();
+		ShootTime = 1.0f / FireRate.GetValueForLevel();
 
 		// Load weapon configs
-		Clip.Init(Mathf.CeilToInt(AmmoValue.GetDamageForLevel()));
+		Clip.Init(Mathf.CeilToInt(AmmoValue.GetValueForLevel()));
 	}
 
 	public void StartShooting()
@@ -167,7 +167,7 @@ public class MWeaponBase : MonoBehaviourSingleton<MWeaponBase>
 	public void ReloadClip()
 	{
 		Debug.Log("Reload Clip");
-		Clip.Init(Mathf.CeilToInt(AmmoValue.GetDamageForLevel()));
+		Clip.Init(Mathf.CeilToInt(AmmoValue.GetValueForLevel()));
 	}
 
 	public void EndReloading()

@@ -17,7 +17,7 @@ public class MonoBehaviourSingleton<T> : MonoBehaviour where T : MonoBehaviour
 		}
 	}
 
-	public static void Cach()
+	public static void Cache()
 	{
 		Object[] _objects = FindObjectsOfType(typeof(T));
 		if(_objects.Length > 0)

@@ -18,7 +18,7 @@ public class ValueBase
         Level = PlayerPrefs.GetInt(_name+SaveKey, 0);
     }
 
-    public float GetDamageForLevel(int _level = -1)
+    public float GetValueForLevel(int _level = -1)
     {
         if (_level == -1)
         {
@@ -28,7 +28,7 @@ public class ValueBase
         return BaseValue * PlayerData.UpgradeCoeff[_level];
     }
 
-    public float GetPrecissionForLevel(int _level = -1)
+    public float GetPrecisionForLevel(int _level = -1)
     {
         if (_level == -1)
         {

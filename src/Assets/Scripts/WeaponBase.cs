@@ -143,12 +143,12 @@ public class WeaponBase : MonoBehaviourSingleton<WeaponBase>
 
     public float Damage
     {
-        get { return DamageValue.GetDamageForLevel(); }
+        get { return DamageValue.GetValueForLevel(); }
     }
 
     public float Precision
     {
-        get { return PrecisionValue.GetPrecissionForLevel(); }
+        get { return PrecisionValue.GetPrecisionForLevel(); }
     }
 
     public int MaxAmmo
@@ -172,7 +172,7 @@ public class WeaponBase : MonoBehaviourSingleton<WeaponBase>
 
         LoadParts();
 
-		MonoBehaviourSingleton<WeaponBase>.Cach();
+		MonoBehaviourSingleton<WeaponBase>.Cache();
 
         PlayerData.ApplyWeaponData();
 	}

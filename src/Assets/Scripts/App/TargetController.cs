@@ -68,7 +68,7 @@ public class TargetController : MonoBehaviour
 
         this.gameObject.SetActive(true);
         lifeTime = 5f;
-        health = MonoBehaviourSingleton<GameLogic>.Instance.getTagretHealth(targetType);
+        health = MonoBehaviourSingleton<GameLogic>.Instance.getTargetHealth(targetType);
         originPosition = this.transform.position;
         rotateTargetShow(targetZombie);
         marker.gameObject.SetActive(true);

@@ -12,8 +12,8 @@ public class TargetsManager : MonoBehaviour
     private List<int> placeShowOrder = new List<int>();
     private List<TargetController> currentTargets = new List<TargetController>();
 
-    private int lastHostege = 0;
-    private int lastWithHostege = 0;
+    private int lastHostage = 0;
+    private int lastWithHostage = 0;
     
     private void Awake()
     {
@@ -106,10 +106,10 @@ public class TargetsManager : MonoBehaviour
         bool isHostage = false;
         if (groupIndexes.Count == 1)
         {
-            isHostage = MonoBehaviourSingleton<GameLogic>.Instance.hostageAvailable() && (showedTargetsCount - lastHostege) >= 3;
+            isHostage = MonoBehaviourSingleton<GameLogic>.Instance.hostageAvailable() && (showedTargetsCount - lastHostage) >= 3;
             if (isHostage)
             {
-                lastHostege = showedTargetsCount;
+                lastHostage = showedTargetsCount;
             }
         }
 
@@ -181,11 +181,11 @@ public class TargetsManager : MonoBehaviour
         
         bool needWithHostage = targetPlace.groupIndex == 0 && !targetPlace.forceWithoutHostage && !isHostage
                                 && MonoBehaviourSingleton<GameLogic>.Instance.hostageWithZombieAvailable()
-                                && (showedTargetsCount - lastWithHostege) >= 3;
+                                && (showedTargetsCount - lastWithHostage) >= 3;
 
         if (needWithHostage)
         {
-            lastWithHostege = showedTargetsCount;
+            lastWithHostage = showedTargetsCount;
         }
 
         tc.isWithHostage = needWithHostage;

@@ -5,9 +5,9 @@ public class VirtualJoystickRegion : MonoBehaviour
     public UISprite joystick;
     public GameObject background;
     public float radius;
-    private bool isMosueDown = false;
+    private bool isMouseDown = false;
     private Vector3 _axis = new Vector3();
-    private Vector3 joystickPositon = new Vector3();
+    private Vector3 joystickPosition = new Vector3();
 
     private int downFingerID = -2;
 
@@ -23,14 +23,14 @@ public class VirtualJoystickRegion : MonoBehaviour
 
     public void resetJoystick()
     {
-        joystickPositon = Vector3.zero;
+        joystickPosition = Vector3.zero;
         _axis.x = 0f;
         _axis.y = 0;
     }
 
     public void startTouch()
     {
-        isMosueDown = true;
+        isMouseDown = true;
         if (UICamera.currentTouchID == -1)
         {
             downFingerID = -1;
@@ -44,13 +44,13 @@ public class VirtualJoystickRegion : MonoBehaviour
     
 	void Update ()
     {
-        if (isMosueDown)
+        if (isMouseDown)
         {
             updateMove();
             if (downFingerID == -1 && Input.GetMouseButtonUp(0))
             {
                 resetJoystick();
-                isMosueDown = false;
+                isMouseDown = false;
             }
             if (downFingerID > -1)
             {
@@ -62,14 +62,14 @@ public class VirtualJoystickRegion : MonoBehaviour
                         if (touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended)
                         {
                             resetJoystick();
-                            isMosueDown = false;
+                            isMouseDown = false;
                         }
                     }
                 }
             }           
         }
         
-        joystick.transform.localPosition = joystickPositon;
+        joystick.transform.localPosition = joystickPosition;
 	}
 
     private void updateMove()
@@ -92,12 +92,12 @@ public class VirtualJoystickRegion : MonoBehaviour
             }
         }
 
-        joystickPositon = transform.InverseTransformPoint(touchPos);
-        if (joystickPositon.magnitude > radius)
+        joystickPosition = transform.InverseTransformPoint(touchPos);
+        if (joystickPosition.magnitude > radius)
         {
-            joystickPositon = joystickPositon.normalized * radius;
+            joystickPosition = joystickPosition.normalized * radius;
         }
-        _axis.x = joystickPositon.x / radius;
-        _axis.y = joystickPositon.y / radius;
+        _axis.x = joystickPosition.x / radius;
+        _axis.y = joystickPosition.y / radius;
     }
 }

@@ -14,7 +14,7 @@ public class GUIGame : GUIBase
 	public UILabel labelSwitchMode;
 	public GameObject prefabBullet;//Bullet counter
     public GameObject prefabCounter;
-    GameObject currentCouner;
+    GameObject currentCounter;
 	private float spacingBulletsHorizontal = 5f;
 	private float spacingBulletsVertical = 5f;
 	private int maxBulletsInLine = 20;
@@ -44,24 +44,24 @@ public class GUIGame : GUIBase
     }
     public void showCount()
     {
-        float delay = currentCouner == null? 1f:0f;
-        if (currentCouner != null)
+        float delay = currentCounter == null? 1f:0f;
+        if (currentCounter != null)
         {
-            TweenAlpha.Begin(currentCouner, 0.2f, 0f);
+            TweenAlpha.Begin(currentCounter, 0.2f, 0f);
         }
         if (counter == 0)
         {
             aim.gameObject.SetActive(true);
             return;
         }
-        currentCouner = Object.Instantiate(prefabCounter) as GameObject;
-        currentCouner.SetActive(true);
-        currentCouner.transform.parent = prefabCounter.transform.parent;
-        currentCouner.transform.localPosition = prefabCounter.transform.localPosition;
-        currentCouner.transform.localScale = new Vector3(0,0,1);
-        currentCouner.GetComponent<UILabel>().alpha = 1f;
-        currentCouner.GetComponent<UILabel>().text = counter.ToString();
-        iTween.ScaleTo(currentCouner, iTween.Hash("scale", new Vector3(1.5f, 1.5f, 1.5f), "islocal", true, "time", 1.1f,
+        currentCounter = Object.Instantiate(prefabCounter) as GameObject;
+        currentCounter.SetActive(true);
+        currentCounter.transform.parent = prefabCounter.transform.parent;
+        currentCounter.transform.localPosition = prefabCounter.transform.localPosition;
+        currentCounter.transform.localScale = new Vector3(0,0,1);
+        currentCounter.GetComponent<UILabel>().alpha = 1f;
+        currentCounter.GetComponent<UILabel>().text = counter.ToString();
+        iTween.ScaleTo(currentCounter, iTween.Hash("scale", new Vector3(1.5f, 1.5f, 1.5f), "islocal", true, "time", 1.1f,
             "oncomplete", "showCount",
             "oncompletetarget", gameObject,
             "delay", delay));

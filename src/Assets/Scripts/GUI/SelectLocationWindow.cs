@@ -26,12 +26,12 @@ public class SelectLocationWindow : WindowBase {
 
 	public GameObject lockedPanel;
 
-	public void initialzie(){
+	public void initialize(){
 		
 		Saves.Load ();
 		
 		SavesWeapon oldSw = currentSw;
-		currentSw = Saves.curretSavesWeapon;
+		currentSw = Saves.currentSavesWeapon;
 		
 		if(currentSw != oldSw){
 			
@@ -219,19 +219,19 @@ public class SelectLocationWindow : WindowBase {
 		
 		for (int i = 0; i < levelButtons.Length; i++) {
 
-			string number = null;
+			string spriteName = null;
 
 			if(Saves.CurrentLocationIndex == 0){
-				number = "location_one";
+				spriteName = "location_one";
 			}
 			else if(Saves.CurrentLocationIndex == 1){
-				number = "location_two";
+				spriteName = "location_two";
 			}
 			else{
-				number = "location_three";
+				spriteName = "location_three";
 			}
 
-			levelButtons[i].icon.spriteName = number;
+			levelButtons[i].icon.spriteName = spriteName;
 			if(i == Saves.CurrentLevelIndex){
 				levelButtons[i].setSelectedState();
 			}

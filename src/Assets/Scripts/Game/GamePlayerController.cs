@@ -14,10 +14,10 @@ public class GamePlayerController : MonoBehaviourSingleton<GamePlayerController>
 	
 	public bool isNormalAimType = true;
 	
-	private Vector3 weaponNormalPositon;
+	private Vector3 weaponNormalPosition;
 	private Vector3 weaponNormalRotation;
 	
-	private Vector3 weaponZoomPositon;
+	private Vector3 weaponZoomPosition;
 	private Vector3 weaponZoomRotation;
 	
 	public void initialize ()
@@ -25,73 +25,73 @@ public class GamePlayerController : MonoBehaviourSingleton<GamePlayerController>
 		loadGun ();
 		switch(PlayerData.CurrentWeapon) {
 			case "Gun_01":
-				weaponNormalPositon = new Vector3 (0.1034741f, -0.12182f, 0.2943018f);
+				weaponNormalPosition = new Vector3 (0.1034741f, -0.12182f, 0.2943018f);
 				weaponNormalRotation  = new Vector3 (1.980292f, 1.81682f, -0.8674011f);
 
-				weaponZoomPositon = new Vector3 (0f, -0.069f, 0.18f);
+				weaponZoomPosition = new Vector3 (0f, -0.069f, 0.18f);
 				weaponZoomRotation  = new Vector3 (-0.5400085f, 0f, 0);
 				break;
 			case "Gun_02":
-				weaponNormalPositon = new Vector3 (0.1034741f, -0.12182f, 0.2943018f);
+				weaponNormalPosition = new Vector3 (0.1034741f, -0.12182f, 0.2943018f);
 				weaponNormalRotation  = new Vector3 (1.980292f, 1.81682f, -0.8674011f);
 
-				weaponZoomPositon = new Vector3 (0f, -0.069f, 0.18f);
+				weaponZoomPosition = new Vector3 (0f, -0.069f, 0.18f);
 				weaponZoomRotation  = new Vector3 (-0.5400085f, 0f, 0);
 				break;
 			case "Rifle_01":
-				weaponNormalPositon = new Vector3 (0.1076091f, -0.1657045f, 0.2450469f);
+				weaponNormalPosition = new Vector3 (0.1076091f, -0.1657045f, 0.2450469f);
 				weaponNormalRotation  = new Vector3 (-0.3926392f, 1.852735f, -0.8668823f);
 							
-				weaponZoomPositon = new Vector3 (0.0029f, -0.1635f, 0.2300f);
+				weaponZoomPosition = new Vector3 (0.0029f, -0.1635f, 0.2300f);
 				weaponZoomRotation  = Vector3.zero;
 				break;
 			case "Rifle_02":				
-				weaponNormalPositon = new Vector3 (0.1128265f, -0.1496605f, 0.2656335f);
+				weaponNormalPosition = new Vector3 (0.1128265f, -0.1496605f, 0.2656335f);
 				weaponNormalRotation  = new Vector3 (-1.411469f, 1.868161f, -0.867157f);
 				
-				weaponZoomPositon = new Vector3 (-0.002221853f, -0.1479419f, 0.1503009f);
+				weaponZoomPosition = new Vector3 (-0.002221853f, -0.1479419f, 0.1503009f);
 				weaponZoomRotation  = new Vector3 (-0.1900024f, 0f, -0.8674316f);
 				break;
 			case "Uzi_01":
-				weaponNormalPositon = new Vector3 (0.09437793f, -0.1424013f, 0.1787542f);
+				weaponNormalPosition = new Vector3 (0.09437793f, -0.1424013f, 0.1787542f);
 				weaponNormalRotation  = new Vector3 (-5.329529f, -2.886047f, 0.02283352f);
 				
-				weaponZoomPositon = new Vector3 (0.0f, -0.1350f, 0.06000015f);
+				weaponZoomPosition = new Vector3 (0.0f, -0.1350f, 0.06000015f);
 				weaponZoomRotation  = new Vector3 (-1.990417f, -0.3210754f, -0.05804443f);
 				break;
 			case "Uzi_02":
-				weaponNormalPositon = new Vector3 (0.09437793f, -0.1424013f, 0.1787542f);
+				weaponNormalPosition = new Vector3 (0.09437793f, -0.1424013f, 0.1787542f);
 				weaponNormalRotation  = new Vector3 (-5.329529f, -2.886047f, 0.02283352f);
 				
-				weaponZoomPositon = new Vector3 (-0.0008623898f, -0.1484012f, 0.2105455f);
+				weaponZoomPosition = new Vector3 (-0.0008623898f, -0.1484012f, 0.2105455f);
 				weaponZoomRotation  = new Vector3 (-1.990448f, -0.321106f, -0.05807495f);
 				break;
 			case "Shotgun_01":
-				weaponNormalPositon = new Vector3 (0.09320319f, -0.1421168f, 0.01256518f);
+				weaponNormalPosition = new Vector3 (0.09320319f, -0.1421168f, 0.01256518f);
 				weaponNormalRotation  = new Vector3 (0.09281846f, 2.080173f, 0.1827642f);
 				
-				weaponZoomPositon = new Vector3 (0.0004010797f, -0.1187362f, 0.03678225f);
+				weaponZoomPosition = new Vector3 (0.0004010797f, -0.1187362f, 0.03678225f);
 				weaponZoomRotation  = new Vector3 (-3.682892f, -0, 0);
 				break;
 			case "Shotgun_02":
-				weaponNormalPositon = new Vector3 (0.09685904f, -0.1422761f, 0.1121113f);
+				weaponNormalPosition = new Vector3 (0.09685904f, -0.1422761f, 0.1121113f);
 				weaponNormalRotation  = new Vector3 (0.09159897f, 2.102961f, 0.1830696f);
 				
-				weaponZoomPositon = new Vector3 (0.0004013181f, -0.131787f, 0.04478477f);
+				weaponZoomPosition = new Vector3 (0.0004013181f, -0.131787f, 0.04478477f);
 				weaponZoomRotation  = new Vector3 (0, -0, 0);
 				break;
 			case "Machinegun_01":
-				weaponNormalPositon = new Vector3 (0.09437793f, -0.1424013f, 0.1787542f);
+				weaponNormalPosition = new Vector3 (0.09437793f, -0.1424013f, 0.1787542f);
 				weaponNormalRotation  = new Vector3 (0.09437793f, -0.1424013f, 0.1787542f);
 				
-				weaponZoomPositon = new Vector3 (0.0002363026f, -0.141147f, 0.1133175f);
+				weaponZoomPosition = new Vector3 (0.0002363026f, -0.141147f, 0.1133175f);
 				weaponZoomRotation  = new Vector3 (0, 0, 0);
 				break;
 			case "Revolver_01":
-				weaponNormalPositon = new Vector3 (0.05848014f, -0.09698235f, 0.1509789f);
+				weaponNormalPosition = new Vector3 (0.05848014f, -0.09698235f, 0.1509789f);
 				weaponNormalRotation  = new Vector3 (0f, -1.65744f, 0);
 				
-				weaponZoomPositon = new Vector3 (0.000236094f, -0.08436269f, 0.09853195f);
+				weaponZoomPosition = new Vector3 (0.000236094f, -0.08436269f, 0.09853195f);
 				weaponZoomRotation  = new Vector3 (0.0711697f, 0, 0);
 				break;              
 			
@@ -147,12 +147,12 @@ public class GamePlayerController : MonoBehaviourSingleton<GamePlayerController>
 	
 	private void setNormalWeaponPosition ()
 	{
-		setWeaponPosition (weaponNormalPositon, weaponNormalRotation);
+		setWeaponPosition (weaponNormalPosition, weaponNormalRotation);
 	}
 	
 	private void setZoomedWeaponPosition ()
 	{
-		setWeaponPosition (weaponZoomPositon, weaponZoomRotation);
+		setWeaponPosition (weaponZoomPosition, weaponZoomRotation);
 	}
 	
 	private void setWeaponPosition (Vector3 localPos, Vector3 localEulerAng)

@@ -82,7 +82,7 @@ public class WeaponParametersLine : MonoBehaviour
                     if (WeaponBase.Instance.DamageValue.Level < 9)
                     {
                         BuyPanel.SetActive(true);
-                        UpgradeParameter.value = WeaponBase.Instance.DamageValue.GetDamageForLevel(WeaponBase.Instance.DamageValue.Level + 1) / PlayerData.MaximumDamage;
+                        UpgradeParameter.value = WeaponBase.Instance.DamageValue.GetValueForLevel(WeaponBase.Instance.DamageValue.Level + 1) / PlayerData.MaximumDamage;
                         Cost.text = "for " + WeaponBase.Instance.DamageValue.GetCostValue();
                     }
                     else
@@ -97,7 +97,7 @@ public class WeaponParametersLine : MonoBehaviour
                     if (WeaponBase.Instance.PrecisionValue.Level < 9)
                     {
                         BuyPanel.SetActive(true);
-                        UpgradeParameter.value = WeaponBase.Instance.PrecisionValue.GetPrecissionForLevel(WeaponBase.Instance.PrecisionValue.Level + 1) / PlayerData.MaximumPrecision;
+                        UpgradeParameter.value = WeaponBase.Instance.PrecisionValue.GetPrecisionForLevel(WeaponBase.Instance.PrecisionValue.Level + 1) / PlayerData.MaximumPrecision;
                         Cost.text = "for " + WeaponBase.Instance.PrecisionValue.GetCostValue();
                     }
                     else
@@ -112,7 +112,7 @@ public class WeaponParametersLine : MonoBehaviour
                     if (WeaponBase.Instance.AmmoValue.Level < 9)
                     {
                         BuyPanel.SetActive(true);
-                        UpgradeParameter.value = Mathf.CeilToInt(WeaponBase.Instance.AmmoValue.GetDamageForLevel(WeaponBase.Instance.AmmoValue.Level + 1)) / PlayerData.MaximumAmmo;
+                        UpgradeParameter.value = Mathf.CeilToInt(WeaponBase.Instance.AmmoValue.GetValueForLevel(WeaponBase.Instance.AmmoValue.Level + 1)) / PlayerData.MaximumAmmo;
                         Cost.text = "for " + WeaponBase.Instance.AmmoValue.GetCostValue();
                     }
                     else
@@ -127,7 +127,7 @@ public class WeaponParametersLine : MonoBehaviour
                     if (WeaponBase.Instance.FireRateValue.Level < 9)
                     {
                         BuyPanel.SetActive(true);
-                        UpgradeParameter.value = WeaponBase.Instance.FireRateValue.GetDamageForLevel(WeaponBase.Instance.FireRateValue.Level + 1) / PlayerData.MaximumFireRate;
+                        UpgradeParameter.value = WeaponBase.Instance.FireRateValue.GetValueForLevel(WeaponBase.Instance.FireRateValue.Level + 1) / PlayerData.MaximumFireRate;
                         Cost.text = "for " + WeaponBase.Instance.FireRateValue.GetCostValue();
                     }
                     else

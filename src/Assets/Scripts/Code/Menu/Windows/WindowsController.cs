@@ -42,7 +42,7 @@ public class WindowsController : MonoBehaviour
                 break;
             case EWindowType.SELECT_LOCATION:
                 SelectLocation.OnShow();
-                SelectLocation.initialzie();
+                SelectLocation.initialize();
                 break;
         }
     }
