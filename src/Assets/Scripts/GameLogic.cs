@@ -94,8 +94,7 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 
     public Vector3 screenToNguiPosition(Vector3 screenPos)
     {
-        Vector3 nguiPos = cameraNGUI.ScreenToWorldPoint(screenPos);
-        return nguiPos;
+        return cameraNGUI.ScreenToWorldPoint(screenPos);
     }
 
 	public bool isShotGun()
@@ -327,9 +326,9 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 		//Get result data
 
 		//Level passed
-		bool levelPassed = (float)enemyKilled / (float)enemyCount >= 0.7f && hostageKilled < 3;
+		bool levelPassed = (float)enemyKilled / enemyCount >= 0.7f && hostageKilled < 3;
 
-		float accuracy = totalShots > 0 ? (float)targetHits / (float)totalShots : 0f;
+		float accuracy = totalShots > 0 ? (float)targetHits / totalShots : 0f;
 		int totalMoneyForLevel = Mathf.FloorToInt(
 			(baseMoneyForLevel + moneyForLevelInc * Saves.CurrentLevelIndex) / enemyCount
 			* (enemyKilled + 0.5f * headShots)

@@ -8,7 +8,7 @@ public class WeaponController : MonoBehaviourSingleton<WeaponController>
     public void FindWeapons()
     {
         WeaponDatabase = new System.Collections.Generic.List<Object>();
-        WeaponDatabase.AddRange ((Object[])Resources.LoadAll ("Weapons/"));
+        WeaponDatabase.AddRange (Resources.LoadAll ("Weapons/"));
     }
 
 

@@ -248,7 +248,6 @@ public class TargetController : MonoBehaviour
     {
         //Find the vector between the target and the camera.
         Camera mainCam = MonoBehaviourSingleton<GameLogic>.Instance.cameraMain;
-        Vector3 tempTargetWorldPosition = mainCam.WorldToScreenPoint(markerPosition.position);
         Vector3 toTarget = markerPosition.position - mainCam.transform.position;
 
         //Determine if the target is behind the camera by taking the dot product
@@ -261,12 +260,10 @@ public class TargetController : MonoBehaviour
         Vector3 screenPosition =
             mainCam.transform.InverseTransformPoint(markerPosition.position);
 
-        Vector3 toTarget2 = markerPosition.position -
-            mainCam.transform.position;
-        screenPosition.z = Mathf.Max(screenPosition.z, toTarget2.magnitude / 2);
+        screenPosition.z = Mathf.Max(screenPosition.z, toTarget.magnitude / 2);
 
         //Get the screen position of the target in normalized coordinates.
-        tempTargetWorldPosition = Camera.main.
+        Vector3 tempTargetWorldPosition = Camera.main.
             WorldToViewportPoint(mainCam.transform.TransformPoint(screenPosition));
 
         // Convert the viewport point to world coordinates of the UI camera.

@@ -32,7 +32,6 @@ public class TargetsManager : MonoBehaviour
                 targetLocationsRoot = child;
                 break;
             }
-            child = null;
         }
 
         targetsCount = targetLocationsRoot.GetComponent<SpotTargets>().targetsCount;
@@ -203,8 +202,7 @@ public class TargetsManager : MonoBehaviour
             int targetTypeCount = MonoBehaviourSingleton<GameLogic>.Instance.getTargetTypeCount();
             index = Random.Range(1, targetTypeCount + 1);
         }
-        GameObject goTarget = Instantiate(prefTargets[index]) as GameObject;
-        return goTarget;
+        return Instantiate(prefTargets[index]) as GameObject;
     }
 
     public void onTargetHide(TargetController target)

@@ -136,7 +136,7 @@ public class GUIGame : GUIBase
 			}
 		}
 
-		int ammoMultiplyCount = Mathf.CeilToInt((float)count / (float)maxBulletsInLine); 
+		int ammoMultiplyCount = Mathf.CeilToInt((float)count / maxBulletsInLine); 
 		labelAmmoMultiply.text = ammoMultiplyCount + "x";
 		labelAmmoMultiply.gameObject.SetActive(ammoMultiplyCount > 1);
 

@@ -196,7 +196,7 @@ public class GamePlayerController : MonoBehaviourSingleton<GamePlayerController>
 		if (MonoBehaviourSingleton<GameLogic>.Instance.isShotGun ()) {
 			numRaycasts = 5;
 		}
-		float damageBullets = (float)MonoBehaviourSingleton<WeaponBase>.Instance.Damage / (float)numRaycasts;
+		float damageBullets = MonoBehaviourSingleton<WeaponBase>.Instance.Damage / numRaycasts;
 		for (int i = 0; i < numRaycasts; i++) {
 			MonoBehaviourSingleton<GUIManager>.Instance.guiGame.aim.onShoot ();
 			

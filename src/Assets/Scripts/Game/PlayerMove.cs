@@ -32,7 +32,7 @@ public class PlayerMove : MonoBehaviourSingleton<PlayerMove>
 				}
 				
 				iTween.MoveTo (gameObject,
-					iTween.Hash ("time", 0f, "delay", 1f + 0f, "oncomplete", "rotateToMoveDirection", "oncompletetarget",
+					iTween.Hash ("time", 0f, "delay", 1f, "oncomplete", "rotateToMoveDirection", "oncompletetarget",
 						gameObject, "position", Vector3.zero));
 			}
 					
