@@ -48,10 +48,10 @@ public class PlayerMove : MonoBehaviourSingleton<PlayerMove>
 		GamePlayerController gamePlayerController = MonoBehaviourSingleton<GameLogic>.Instance.gamePlayerController;
 		
 		iTween.RotateTo (gamePlayerController.containerRotationX.gameObject,
-			iTween.Hash ("rotation", Vector3.zero, "easy", iTween.EaseType.linear, "islocal", true, "speed", 20f));
+			iTween.Hash ("rotation", Vector3.zero, "easetype", iTween.EaseType.linear, "islocal", true, "speed", 20f));
 
 		iTween.RotateTo (gamePlayerController.containerRotationY.gameObject,
-			iTween.Hash ("rotation", Vector3.zero, "easy", iTween.EaseType.linear, "islocal", true, "speed", 20f));
+			iTween.Hash ("rotation", Vector3.zero, "easetype", iTween.EaseType.linear, "islocal", true, "speed", 20f));
 			
 		MonoBehaviourSingleton<GamePlayerController>.Instance.AngleX = 0;
 		MonoBehaviourSingleton<GamePlayerController>.Instance.AngleY = 0;
