@@ -48,6 +48,12 @@ public class HandlingTests
         game.Run("wait 1");
         Assert.Equal(gun.MaxAmmo, gun.Clip.CreatedBullets.Count);
         Assert.True(gun.Clip.ActiveBullet != null);
+
+        // a new pull that leaves the slide and comes back starts from where the slide rests
+        Transform slide = gun.transform.FindChild("Slide");
+        Vector3 rest = slide.position;
+        game.Run("mouse 671 391", "press UI Root/Simulation/Background", "mouse 671 100", "mouse 671 391", "mouse 668 391");
+        Assert.True(Vector3.Distance(rest, slide.position) < 0.005f);
     }
 
     [Fact]

@@ -101,6 +101,24 @@ public class LevelTests
     }
 
     [Fact]
+    public void EveryPlaceTwiceShowsEveryTargetAndHiddenTargetsAreDestroyed()
+    {
+        Session game = new Session();
+        Saves.CurrentLevelIndex = 0;
+        game.Run("load LocationFactorySmall1", "wait 0.1");
+        GameLogic logic = GameLogic.Instance;
+        Transform spot = logic.currentLevel.transform.FindChild("Spot1 Targets");
+        spot.GetComponent<SpotTargets>().targetsCount = 2 * spot.childCount;
+        for (int i = 0; i < 400 && !logic.playerMove.isMoving; i++)
+        {
+            game.Run("wait 0.5");
+        }
+        // and the first target on the way
+        Assert.Equal(2 * spot.childCount + 1, logic.enemyCount);
+        Assert.DoesNotContain(Engine.Roots, go => go.GetComponent<TargetController>() != null);
+    }
+
+    [Fact]
     public void HitCountersCountOncePerShotAndThreeHostagesEndTheLevel()
     {
         Session game = new Session();

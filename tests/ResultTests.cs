@@ -29,8 +29,8 @@ public class ResultTests
         Assert.Equal(time, Saves.CurrentLocationSaves.CurrentLevelTime);
     }
 
-    // level 5 with ten targets shown and a best time of 30 s: the counters as the shots of a played level leave them, then the result
-    static GUIGameResult Result(int kills, int shots, int hits, int hostages)
+    // level 5 with ten targets shown unless told otherwise and a best time of 30 s: the counters as the shots of a played level leave them, then the result
+    static GUIGameResult Result(int kills, int shots, int hits, int hostages, int targets = 10)
     {
         Session game = new Session();
         game.Run("click UI Root/MainMenu/Play");
@@ -40,7 +40,7 @@ public class ResultTests
         GameLogic logic = GameLogic.Instance;
         TargetController zombie = null;
         Engine.Prefab("zombie", go => (zombie = go.AddComponent<TargetController>()).targetType = TargetType.TYPE1);
-        logic.enemyCount = 10;
+        logic.enemyCount = targets;
         for (int i = 0; i < shots; i++)
         {
             logic.onPlayerShoot();
@@ -65,6 +65,8 @@ public class ResultTests
         Assert.Equal("7/10", result.labelTargets.text);
         Assert.Equal("275", Result(7, 7, 7, 1).labelMoney.text);
         Assert.Equal("550", Result(7, 14, 7, 0).labelMoney.text);
+        // 750 / 14 per kill is not cut to a whole number
+        Assert.Equal("585", Result(10, 10, 10, 0, 14).labelMoney.text);
 
         result = Result(6, 6, 6, 0);
         Assert.True(result.containerFiled.activeSelf);

@@ -9,6 +9,7 @@ public class RigTests
         Session game = new Session();
         game.Run("load MWeaponRig", "wait 0.1");
         MWeaponBase weapon = MWeaponBase.Instance;
+        Assert.True(weapon.IsSimulation);
         int ammo = Mathf.CeilToInt(weapon.AmmoValue.GetValueForLevel());
         Assert.Equal(ammo, weapon.Clip.CreatedBullets.Count);
 

@@ -10,5 +10,6 @@ public class StartTests
         Assert.Contains("sprite UI Root/MainMenu/Shop", screen);
         Assert.Contains("label UI Root/MoneyBar/Money: 50", screen);
         Assert.Contains("sound music", screen);
+        Assert.Empty(PlayerData.Weapons[0].WeaponParts);
     }
 }

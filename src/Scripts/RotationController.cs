@@ -134,7 +134,7 @@ public class RotationController : MonoBehaviour
 		RaycastHit _hit;
 		if(Physics.Raycast(_raycastStart, _raycastEnd - _raycastStart, out _hit, _camDistance))
 		{
-			float _distToPlane = Vector3.Distance(Anchor, _hit.point);
+			float _distToPlane = Vector3.Distance(_targetRot * Anchor, _hit.point);
 			_targetCamPos = _targetRot * (new Vector3(0, 0, -_distToPlane - 0.1f) + Anchor);
 		}
 		

@@ -330,7 +330,7 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 
 		float accuracy = totalShots > 0 ? (float)targetHits / totalShots : 0f;
 		int totalMoneyForLevel = Mathf.FloorToInt(
-			(baseMoneyForLevel + moneyForLevelInc * Saves.CurrentLevelIndex) / enemyCount
+			(float)(baseMoneyForLevel + moneyForLevelInc * Saves.CurrentLevelIndex) / enemyCount
 			* (enemyKilled + 0.5f * headShots)
 				- hostageKilled * hostageMoneyPenalty
 				+ accuracyMoneyBonus * accuracy);

@@ -42,6 +42,7 @@ public class MWeaponBase : MonoBehaviourSingleton<MWeaponBase>
 
 	public void Init(bool _isSimulation)
 	{
+		IsSimulation = _isSimulation;
 		name = name.Replace("(Clone)", System.String.Empty);
 
 		AmmoValue.Load(name);

@@ -15,7 +15,7 @@ public class PlayerWeapon
 	public void Load()
 	{
 		WeaponParts = new List<string>();
-		WeaponParts.AddRange(PlayerPrefs.GetString("PlayerWeaponParts").Split(','));
+		WeaponParts.AddRange(PlayerPrefs.GetString("PlayerWeaponParts").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
 
 	}
 }

@@ -128,6 +128,8 @@ public class TargetController : MonoBehaviour
     {
         removeDecals();
         this.gameObject.SetActive(false);
+        Destroy(marker.gameObject);
+        Destroy(this.gameObject);
     }
 
     public void hit(float damage, Ray ray, bool isHostage)
@@ -201,7 +203,10 @@ public class TargetController : MonoBehaviour
 	void Start ()
     {
         rotateTargetShow(targetZombie);
-        rotateTargetShow(targetHostage);
+        if (targetHostage != null)
+        {
+            rotateTargetShow(targetHostage);
+        }
 	}
 	
 	void Update ()

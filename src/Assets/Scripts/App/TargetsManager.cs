@@ -121,10 +121,7 @@ public class TargetsManager : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < groupIndexes.Count; i++)
-        {
-            placeShowOrder.Remove(groupIndexes[i]);
-        }
+        placeShowOrder.RemoveAt(0);
 
         if (groupIndex > 0)
         {

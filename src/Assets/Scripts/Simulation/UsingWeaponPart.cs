@@ -50,7 +50,7 @@ public class UsingWeaponPart : MonoBehaviour
     {
         IsUsed = true;
         IsFocused = false;
-        LastProjection = Vector3.zero;
+        LastProjection = Projection = Vector3.zero;
     }
 
 
@@ -126,6 +126,7 @@ public class UsingWeaponPart : MonoBehaviour
                 IsFocused = false;
                 LastInvers = Invers;
                 LastProjection = Projection + LastProjection;
+                Projection = Vector3.zero;
             }
         }
     }

@@ -108,7 +108,7 @@ public class Utilites {
         return tweenersList;
     }
 
-    public static void UnpauseAllTweens(GameObject gameObject)
+    public static void UnpauseAllTweens(GameObject gameObject, List<UITweener> pausedTweeners)
     {
         if (gameObject != null)
         {
@@ -116,7 +116,10 @@ public class Utilites {
 
             foreach (UITweener tweener in tweeners)
             {
-                tweener.enabled = true;
+                if (pausedTweeners.Contains(tweener))
+                {
+                    tweener.enabled = true;
+                }
             }
         }
     }
